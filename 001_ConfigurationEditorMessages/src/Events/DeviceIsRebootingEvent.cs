@@ -1,0 +1,14 @@
+using MessageBus;
+
+namespace ConfigurationEditor.Messages.Events;
+
+/// <summary>
+/// Reports the device identified by CorrelationId is rebooting.
+/// </summary>
+public class DeviceIsRebootingEvent : Event
+{
+    [Obsolete($"см. {nameof(CorrelationId)}")]
+    public Guid DeviceUId { get; init; }
+
+    public Guid CorrelationId { get; init; }
+}
