@@ -132,8 +132,8 @@ internal class ParameterJsonConverter : JsonConverter<Parameter>
 
                 if (root.TryGetProperty("options", out var optionsEl))
                 {
-                    // Options are read with default serializer options
-                    enumP.Options = JsonSerializer.Deserialize<List<EnumOption>>(optionsEl.GetRawText()) ?? [];
+                    // Options are read with the caller's options, as Write writes them
+                    enumP.Options = JsonSerializer.Deserialize<List<EnumOption>>(optionsEl.GetRawText(), options) ?? [];
                 }
 
                 var deviceOptVal = GetInt(root, "deviceValue");
@@ -151,7 +151,7 @@ internal class ParameterJsonConverter : JsonConverter<Parameter>
                 if (root.TryGetProperty("converterInfo", out var converterEl))
                 {
                     // Uses the caller's options so registered converters and camel-case naming
-                    // apply, unlike the options list above.
+                    // apply, as for the options list above.
                     enumP.ConverterInfo = JsonSerializer.Deserialize<EnumConverterInfo>(converterEl.GetRawText(), options);
                 }
                 break;
@@ -249,8 +249,7 @@ internal class ParameterJsonConverter : JsonConverter<Parameter>
                     writer.WriteNumber("encodingCode", enumP.EncodingCode.Value);
 
                 writer.WritePropertyName("options");
-                // Written with the caller's options but read in Read with default options, so the
-                // two only round-trip while EnumOption's names survive both.
+                // Written and read with the caller's options, so the names match both ways.
                 JsonSerializer.Serialize(writer, enumP.Options, options);
 
                 WriteIntOrNull(writer, "deviceValue", enumP.SelectedDeviceOption?.Value);

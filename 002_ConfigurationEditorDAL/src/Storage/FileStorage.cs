@@ -51,8 +51,7 @@ internal class FileStorage : IFileStorage
     public IEnumerable<string> GetJalmenexCfgFiles()
     {
         var baseDir = AppContext.BaseDirectory;
-        // The plugin subfolder is joined with a backslash, so the path assumes Windows separators.
-        var configDir = Path.Combine(baseDir, "ExtensionPlugins\\ConfigurationEditor", "Configurations", "ModbusConfigurations");
+        var configDir = Path.Combine(baseDir, "ExtensionPlugins", "ConfigurationEditor", "Configurations", "ModbusConfigurations");
 
         // A missing folder yields an empty list, not an error.
         if (!Directory.Exists(configDir))
