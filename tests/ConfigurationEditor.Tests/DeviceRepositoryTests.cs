@@ -143,14 +143,14 @@ public sealed class DeviceRepositoryTests : IDisposable
     }
 
     [Fact]
-    public void ParameterOfUnknownType_LoadsAsEmptyStringParameter()
+    public void BadEntries_ParameterLoadsAsEmptyString_CatalogueSkippedMarksIncomplete()
     {
         var loaded = Open(Guid.NewGuid(), WriteFile("Odd.json", """
-            { "DeviceName": "TRM", "ParameterTree": { "Catalogues": [ { "name": "Main", "parameters": [
+            { "DeviceName": "TRM", "ParameterTree": { "Catalogues": [ { "name": 7 }, { "name": "Main", "parameters": [
                 { "$type": "matrix", "name": "M" }, { "$type": "bool", "name": "On", "preparedValue": true } ] } ] } }
             """));
 
-        Assert.Equal("TRM", loaded.Name);
+        Assert.Equal(("TRM", true), (loaded.Name, loaded.IncompleteData));
         var parameters = Assert.Single(loaded.Parameters.Catalogues).Parameters;
         var odd = Assert.IsType<StringParameter>(parameters[0]);
         Assert.Equal(("", null), (odd.Name, odd.PreparedValue));

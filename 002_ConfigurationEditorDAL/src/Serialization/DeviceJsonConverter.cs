@@ -53,10 +53,11 @@ internal class DeviceJsonConverter(Type controllerType) : BaseComponentJsonConve
                 catsElement.GetArrayLength() > 0)
             {
                 var cats = new List<ParameterCatalogue>();
+                var skipped = false;
                 foreach (var catElem in catsElement.EnumerateArray())
                 {
                     // A catalogue that fails to deserialize is skipped, so one bad entry doesn't
-                    // stop the load.
+                    // stop the load; the data then stays marked incomplete.
                     try
                     {
                         var cat = JsonSerializer.Deserialize<ParameterCatalogue>(catElem.GetRawText(), options);
@@ -65,11 +66,12 @@ internal class DeviceJsonConverter(Type controllerType) : BaseComponentJsonConve
                     }
                     catch (Exception)
                     {
+                        skipped = true;
                     }
                 }
 
                 aggregate.Parameters = new DeviceParameters { Catalogues = cats };
-                aggregate.IncompleteData = false;
+                aggregate.IncompleteData = skipped;
             }
         }
 

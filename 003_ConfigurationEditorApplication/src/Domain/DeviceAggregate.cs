@@ -34,7 +34,7 @@ public class DeviceAggregate(Type controllerType) : IAggregate
     public DeviceParameters Parameters { get; set; } = new();
 
     /// <summary>
-    /// True when the stored record held no parameter tree.
+    /// True when the stored record held no parameter tree, or a catalogue in it could not be read.
     /// </summary>
     public bool IncompleteData { get; set; }
 
