@@ -6,7 +6,6 @@ using ConfigurationEditor.DAL;
 using ConfigurationEditor.DeviceCommunication;
 using ConfigurationEditor.Messages.CommandResults;
 using ConfigurationEditor.Messages.Commands;
-using FunctionalCollections;
 using MessageBus.MessageHeaders;
 using Microsoft.Extensions.DependencyInjection;
 using UniformResourceName;
@@ -18,7 +17,7 @@ var fileStorage = services.GetRequiredService<IFileStorage>();
 var command = new OpenDeviceFromFileCommand(new ReturnAddressHeader<OpenDeviceFromFileResult>(new Urn("urn:configuration-editor:example")))
 {
     CorrelationId = Guid.NewGuid(),
-    FileNames = new FList<string>(args)
+    FileNames = [.. args]
 };
 
 DeviceAggregate? device = null;

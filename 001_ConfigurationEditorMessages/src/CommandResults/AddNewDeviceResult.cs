@@ -1,7 +1,6 @@
 using MessageBus;
 using System.Collections.Immutable;
 using UniformResourceName;
-using FunctionalCollections;
 
 namespace ConfigurationEditor.Messages.CommandResults;
 
@@ -12,7 +11,7 @@ public class AddNewDeviceResult : Message
 {
     public Guid CorrelationId { get; init; }
 
-    public FList<string> FileNames { get; init; } = null!;
+    public ImmutableList<string> FileNames { get; init; } = null!;
 
     public Urn DeviceUrn { get; init; } = null!;
 

@@ -1,6 +1,5 @@
 using MessageBus;
 using System.Collections.Immutable;
-using FunctionalCollections;
 
 namespace ConfigurationEditor.Messages.CommandResults;
 
@@ -13,5 +12,5 @@ public class RenameDeviceResult : Message
 
     public bool IsFailure { get; init; }
 
-    public FList<string> FileNames { get; init; } = null!;
+    public ImmutableList<string> FileNames { get; init; } = null!;
 }

@@ -2,7 +2,6 @@ using MessageBus;
 using MessageBus.MessageHeaders;
 using ConfigurationEditor.Messages.CommandResults;
 using System.Collections.Immutable;
-using FunctionalCollections;
 
 namespace ConfigurationEditor.Messages.Commands;
 
@@ -16,7 +15,7 @@ public class OpenDeviceFromFileCommand : Command<ReturnAddressHeader<OpenDeviceF
     /// <summary>
     /// Initialized to null! so callers must always supply the list.
     /// </summary>
-    public FList<string> FileNames { get; init; } = null!;
+    public ImmutableList<string> FileNames { get; init; } = null!;
 
     public OpenDeviceFromFileCommand(ReturnAddressHeader<OpenDeviceFromFileResult> header) : base(header)
     {
