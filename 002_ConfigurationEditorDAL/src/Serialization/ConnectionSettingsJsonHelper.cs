@@ -85,7 +85,7 @@ internal static class ConnectionSettingsJsonHelper
             writer.WriteString("SerialPort", agg.SerialPort);
             writer.WriteNumber("Baud", agg.Baud);
             // Written as a number so ReadByte can read it back.
-            writer.WriteNumber("Parity", (int)agg.Parity);
+            writer.WriteNumber("Parity", agg.Parity);
             writer.WriteNumber("DataBit", agg.DataBit);
             writer.WriteNumber("StopBit", agg.StopBit);
             writer.WriteNumber("SlaveId", agg.SlaveId);

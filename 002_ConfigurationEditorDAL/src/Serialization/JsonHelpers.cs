@@ -28,7 +28,7 @@ internal static class JsonHelpers
         if (!root.TryGetProperty(key, out var el) || el.ValueKind != JsonValueKind.Number)
             return null;
         // Only 0..255 succeeds; -1 or 256 give null.
-        return el.TryGetByte(out var b) ? b : (byte?)null;
+        return el.TryGetByte(out var b) ? b : null;
     }
 
     public static JsonElement? ReadObject(JsonElement root, string key)

@@ -33,9 +33,9 @@ internal class ParameterJsonConverter : JsonConverter<Parameter>
             var typeName = typeProp.GetString();
 
             // Determine concrete type and create instance
-            var parameter = typeName switch
+            result = typeName switch
             {
-                "unsigned" => (Parameter)new UnsignedParameter(),
+                "unsigned" => new UnsignedParameter(),
                 "signed" => new SignedParameter(),
                 "float" => new FloatParameter(),
                 "floatFixPoint" => new FloatFixPointParameter(),
@@ -49,9 +49,6 @@ internal class ParameterJsonConverter : JsonConverter<Parameter>
                 "enum" => new EnumParameter(),
                 _ => throw new JsonException($"Unknown parameter type: {typeName}")
             };
-            // Assigned before the property reads so the fallback in the catch is the only path
-            // that replaces it.
-            result = parameter;
 
             // Deserialize base Parameter properties manually
             result.Uid = GetString(root, "uid") ?? string.Empty;
